@@ -250,10 +250,10 @@ namespace GayMax
     {
         public static int Call;
         // 产容器（备份）
-        public static Dictionary<int, List<int>> BabyBackup;
+        public static Dictionary<int, List<int>> BabyBackup = new Dictionary<int, List<int>>();
         /// <summary>
-        /// Only ids above 10001 are checked for life data 901. BabyBackup must be assigned before
-        /// this runs, and Dictionary.Add throws if the same id is backed up twice.
+        /// Only ids above 10001 are checked for life data 901. Dictionary.Add throws if the same id
+        /// is backed up twice.
         /// </summary>
         public static void BUS(int jiyou)
         {
@@ -266,6 +266,84 @@ namespace GayMax
             {
                 BabyBackup.Add(jiyou, DateFile.instance.GetLifeDateList(jiyou, 901, false));
             }
+        }
+    }
+
+    /// <summary>
+    /// The pair's bond: who is whose, how their children stand, the pregnancy of a chosen pair and
+    /// the letter of thanks.
+    /// </summary>
+    public static class StarFall
+    {
+        /// <summary>
+        /// Each is the other's only spouse, the dead counted, and neither has anyone else.
+        /// </summary>
+        public static bool PureLove(int a, int b)
+        {
+            List<int> wifeA = LifeLine.Wife(a, true);
+            List<int> wifeB = LifeLine.Wife(b, true);
+            bool onlyOne = wifeA.Count == 1 && wifeA[0] == b && wifeB.Count == 1 && wifeB[0] == a;
+            return onlyOne && LifeLine.Greenhats(a, true).Count == 0 && LifeLine.Greenhats(b, true).Count == 0;
+        }
+
+        public static bool FixedLove(int a, int b)
+        {
+            return LifeLine.Wife(a, false).Contains(b) && LifeLine.Wife(b, false).Contains(a);
+        }
+
+        /// <summary>
+        /// 0: the carrier has no child. 3: all its children are the partner's, who has no other;
+        /// 9: all are the partner's, who has others; 99: not all are, and the partner has no other;
+        /// 999: not all are, and the partner has others.
+        /// </summary>
+        public static int FirstTouch(int partner, int carrier)
+        {
+            List<int> carrierChildren = LifeLine.PhantomBlood(carrier, true);
+            if (carrierChildren.Count == 0) return 0;
+            List<int> partnerChildren = LifeLine.PhantomBlood(partner, true);
+            bool allShared = carrierChildren.All(partnerChildren.Contains);
+            bool partnerOthers = partnerChildren.Any(jiyou => !carrierChildren.Contains(jiyou));
+            if (allShared) return partnerOthers ? 9 : 3;
+            return partnerOthers ? 999 : 99;
+        }
+
+        /// <summary>
+        /// The chosen pair spend the night; the mother (second) carries the child unless she
+        /// already does or the two are related. The record 901 is [months, father, mother,
+        /// setFather, setMother].
+        /// </summary>
+        public static void BondByLove(int fatherId, int motherId, int setFather, int setMother, int partId, int placeId)
+        {
+            foreach (int jiyou in new[] { fatherId, motherId })
+            {
+                DateFile.instance.ChangeActorFeature(jiyou, 4001, 4002);
+                Interfunctional.AICantMove.Invoke(PeopleLifeAI.instance, new object[] { jiyou });
+                Interfunctional.AiMoodChange.Invoke(PeopleLifeAI.instance, new object[] { jiyou, UnityEngine.Random.Range(-10, 11) });
+            }
+            int taiwu = DateFile.instance.MianActorID();
+            int partner = fatherId == taiwu ? motherId : motherId == taiwu ? fatherId : 0;
+            if (partner != 0 && Main.settings.SeteventOverdrive && partId != 0 && placeId != 0)
+            {
+                PeopleLifeAI.instance.aiTrunEvents.Add(new int[] { 234, partId, placeId, partner });
+            }
+            if (DateFile.instance.HaveLifeDate(motherId, 901) || LifeLine.BloodyAbyss(fatherId, motherId)) return;
+            DateFile.instance.ChangeActorFeature(motherId, 4002, 4003);
+            DateFile.instance.actorLife[motherId][901] = new List<int> { 9, fatherId, motherId, setFather, setMother };
+            if (partner != 0 && Main.settings.SeteventStandby)
+            {
+                DateFile.instance.eventId.Insert(0, new int[] { 0, partner, 801100001, partner });
+            }
+        }
+
+        /// <summary>
+        /// Queues the letter 801000150 first, for the hero's first living spouse, else the hero.
+        /// </summary>
+        public static void LetterForYou()
+        {
+            int taiwu = DateFile.instance.MianActorID();
+            List<int> wife = LifeLine.Wife(taiwu, false);
+            int actor = wife.Count > 0 ? wife[0] : taiwu;
+            DateFile.instance.eventId.Insert(0, new int[] { 0, actor, 801000150, actor });
         }
     }
 }
