@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
+[assembly: InternalsVisibleTo("GayMax.Tests")]
+
 public class DateFile
 {
     public static DateFile instance = new DateFile();
@@ -122,11 +124,13 @@ public class DateFile
         int type = UnityEngine.Random.Range(1, 31);
         var baby = new Dictionary<int, string>
         {
-            { 997, type.ToString() }, { 14, presetActorDate[type][14] }, { 11, "0" }, { 26, "0" },
-            { 15, UnityEngine.Random.Range(100, 500).ToString() }, { 303, fatherId + "|" + motherId },
+            { 997, type.ToString() }, { 14, presetActorDate[type][14] }, { 11, "0" }, { 26, "0" }, { 303, fatherId + "|" + motherId },
         };
-        foreach (int key in Enumerable.Range(61, 6)) baby[key] = UnityEngine.Random.Range(20, 60).ToString();
-        foreach (int key in Enumerable.Range(501, 16).Concat(Enumerable.Range(601, 14))) baby[key] = UnityEngine.Random.Range(0, 50).ToString();
+        // The baby takes the mean of its parents' values: 15, body 61-66, skills 501-516, minds 601-614.
+        foreach (int key in Enumerable.Range(61, 6).Concat(Enumerable.Range(501, 16)).Concat(Enumerable.Range(601, 14)).Append(15))
+        {
+            baby[key] = ((int.Parse(GetActorDate(fatherId, key, false)) + int.Parse(GetActorDate(motherId, key, false))) / 2).ToString();
+        }
         AddActor(babyId, baby);
         MakeActorName(babyId, int.Parse(GetActorDate(fatherId, 29, false)), GetActorDate(fatherId, 5, false), true);
         AddSocial(fatherId, 310, babyId);
@@ -137,14 +141,14 @@ public class DateFile
     }
 
     /// <summary>Puts an actor into the world with its empty life records and messages.</summary>
-    public void AddActor(int actorId, Dictionary<int, string> date)
+    internal void AddActor(int actorId, Dictionary<int, string> date)
     {
         actorsDate[actorId] = date;
         actorLife[actorId] = new Dictionary<int, List<int>>();
         actorLifeMassage[actorId] = new List<int[]>();
     }
 
-    public void AddSocial(int actorId, int socialTyp, int otherId)
+    internal void AddSocial(int actorId, int socialTyp, int otherId)
     {
         actorsDate[actorId][socialTyp] = string.Join("|", GetActorSocial(actorId, socialTyp, true).Append(otherId));
     }
