@@ -12,10 +12,9 @@ namespace GayMax
     public static class MassageWindow_EndEvent_Patch
     {
         /// <summary>
-        /// Cached once at type load. EndEvent_8011 uses this value, while the other handlers read
-        /// the hero id fresh.
+        /// The hero id, read fresh at each use; EndEvent_8011 uses it.
         /// </summary>
-        public static int taiwu = DateFile.instance.MianActorID();
+        public static int taiwu => DateFile.instance.MianActorID();
         private static void Prefix()
         {
             if (MassageWindow.instance.eventValue.Count > 0 && MassageWindow.instance.eventValue[0] != 0)

@@ -197,10 +197,9 @@ namespace GayMax
     public static class MassageWindow_DoEvent_Patch
     {
         /// <summary>
-        /// Static initializer: the hero id is read once, when the class is first touched, and not
-        /// refreshed later.
+        /// The hero id, read fresh at each use.
         /// </summary>
-        public static int taiwu = DateFile.instance.MianActorID();
+        public static int taiwu => DateFile.instance.MianActorID();
         private static void Prefix(ref int eventIndex)
         {
             if (Main.settings.OathOfEternity && (DateFile.instance.eventId[eventIndex][2] == 226 || DateFile.instance.eventId[eventIndex][2] == 227))

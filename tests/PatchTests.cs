@@ -119,6 +119,8 @@ namespace GayMax.Tests
             NewWorld(new Settings { OathOfEternity = true });
             Heir();
             Assert.Equal(226, DoEvent(226, 10001)[2]);
+            NewWorld(new Settings { OathOfEternity = true });
+            Assert.Equal(226, DoEvent(226, 10003)[2]);
         }
 
         private static int[] EndEvent(int[] mianEventDate, params int[] eventValue)
@@ -171,6 +173,9 @@ namespace GayMax.Tests
             Assert.Equal(801000164, EndEvent(letter, 8011)[2]);
             Date.MakeNewChildren(10005, 10001, true, true, new List<int>());
             Assert.Equal(801000154, EndEvent(letter, 8011)[2]);
+
+            SameSexPair(new Settings());
+            Assert.Equal(801000149, EndEvent(new[] { 0, 10001, 0, 0, 0 }, 8011)[2]);
         }
 
         private static void LoseTheBaby()
