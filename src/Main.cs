@@ -188,7 +188,7 @@ namespace GayMax
                 if (GUILayout.Button("呼唤爱", new GUILayoutOption[]
                 {
                     GUILayout.Width(120f)
-                }))
+                }) && instance.actorsDate.ContainsKey(num2))
                 {
                     // The actor changes only when field 26 parses to 0 or less. int.Parse throws
                     // if that field holds no number.
@@ -208,12 +208,13 @@ namespace GayMax
                     {
                         Main.Logger.Log("Your love is delivered.");
                     }
+                    GUILayout.EndVertical();
                     return;
                 }
                 if (GUILayout.Button("伪娘伪郎调教计划", new GUILayoutOption[]
                 {
                     GUILayout.Width(200f)
-                }))
+                }) && instance.actorsDate.ContainsKey(num2))
                 {
                     if (int.Parse(DateFile.instance.GetActorDate(num2, 26, false)) <= 0)
                     {
@@ -242,6 +243,7 @@ namespace GayMax
                     {
                         Main.Logger.Log("Your love is delivered.");
                     }
+                    GUILayout.EndVertical();
                     return;
                 }
                 if (GUILayout.Button("特别鸣谢", new GUILayoutOption[]

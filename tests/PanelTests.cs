@@ -68,6 +68,7 @@ namespace GayMax.Tests
 
             Frame(typed: "abc");
             Assert.Equal(0, Main.settings.CallMyName);
+            Assert.DoesNotContain("Your love is delivered.", Frame("呼唤爱"));
         }
 
         [Fact]
@@ -83,6 +84,9 @@ namespace GayMax.Tests
             Date.actorsDate[10003][26] = "1";
             Assert.Contains("不想被调教", Frame("伪娘伪郎调教计划"));
             Assert.Equal("0", Date.actorsDate[10003][17]);
+
+            Frame(typed: "10009");
+            Assert.DoesNotContain("调教完了", Frame("伪娘伪郎调教计划"));
         }
 
         [Fact]
