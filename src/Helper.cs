@@ -89,15 +89,15 @@ namespace GayMax
         /// </summary>
         public static List<int> Greenhats(int actorId, bool getdieactor)
         {
-            List<int> value = new List<int>();
-            List<int> wife = new List<int>();
+            List<int> spouses = new List<int>();
+            List<int> lovers = new List<int>();
             List<int> answer = new List<int>();
-            value.AddRange(DateFile.instance.GetActorSocial(actorId, 309, getdieactor));
-            wife.AddRange(DateFile.instance.GetActorSocial(actorId, 312, getdieactor));
-            wife.AddRange(DateFile.instance.GetActorSocial(actorId, 306, getdieactor));
-            foreach (int jiyou in wife)
+            spouses.AddRange(DateFile.instance.GetActorSocial(actorId, 309, getdieactor));
+            lovers.AddRange(DateFile.instance.GetActorSocial(actorId, 312, getdieactor));
+            lovers.AddRange(DateFile.instance.GetActorSocial(actorId, 306, getdieactor));
+            foreach (int jiyou in lovers)
             {
-                bool containsJiyou = value.Contains(jiyou);
+                bool containsJiyou = spouses.Contains(jiyou);
                 bool answerJiyou = answer.Contains(jiyou);
                 if (!containsJiyou && !answerJiyou)
                 {
@@ -111,13 +111,13 @@ namespace GayMax
         public static List<int> MoreWife(int actorId)
         {
             List<int> Wife = new List<int>();
-            List<int> Wife2 = new List<int>();
+            List<int> Lovers = new List<int>();
             Wife.AddRange(DateFile.instance.GetActorSocial(actorId, 309, false));
-            Wife2.AddRange(DateFile.instance.GetActorSocial(actorId, 306, false));
-            bool alterfather = Wife.Count == 0 && Wife2.Count == 1 && IllegalWife(Wife2[0]);
+            Lovers.AddRange(DateFile.instance.GetActorSocial(actorId, 306, false));
+            bool alterfather = Wife.Count == 0 && Lovers.Count == 1 && IllegalWife(Lovers[0]);
             if (alterfather)
             {
-                Wife.Add(Wife2[0]);
+                Wife.Add(Lovers[0]);
             }
             return Wife;
         }
@@ -224,9 +224,9 @@ namespace GayMax
             // Parents lists still hold parents only. The shared-parent test below relies on that.
             FatherPhantom.AddRange(FatherParents);
             MatherPhantom.AddRange(MatherParents);
-            bool Father = FatherParents.Count > 0 && MatherParents.Count > 0;
+            bool bothHaveParents = FatherParents.Count > 0 && MatherParents.Count > 0;
 
-            if (Father)
+            if (bothHaveParents)
             {
                 foreach (int jiyou in FatherParents)
                 {
@@ -257,12 +257,12 @@ namespace GayMax
         /// </summary>
         public static void BUS(int jiyou)
         {
-            bool index = false;
+            bool pregnant = false;
             if (jiyou > 10001)
             {
-                index= DateFile.instance.HaveLifeDate(jiyou, 901);
+                pregnant = DateFile.instance.HaveLifeDate(jiyou, 901);
             }
-            if (index)
+            if (pregnant)
             {
                 BabyBackup.Add(jiyou, DateFile.instance.GetLifeDateList(jiyou, 901, false));
             }
