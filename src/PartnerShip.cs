@@ -74,16 +74,16 @@ namespace GayMax
                 if (Preg_Fit.Count + Preg_Expand.Count == 0) return;
 
                 int theChosenOne = 0;
-                int heroBadGood = DateFile.instance.GetActorGoodness(actorId);
+                int actorGoodness = DateFile.instance.GetActorGoodness(actorId);
                 int age = int.Parse(DateFile.instance.GetActorDate(actorId, 4, false));
                 int age_cor = age / 4;
                 // Spouse chance is at least 40 before the penalty. For example, age 40 gives
                 // age_cor 10, so 75+10 minus lovers times the goodness factor, then minus 15 per
                 // opposite-sex partner on the next lines.
-                int fitRanChance = Math.Max(40, 75 + age_cor - (Lovers.Count * int.Parse(DateFile.instance.goodnessDate[heroBadGood][6])));
+                int fitRanChance = Math.Max(40, 75 + age_cor - (Lovers.Count * int.Parse(DateFile.instance.goodnessDate[actorGoodness][6])));
                 // Lover chance has no floor, so it can be zero or negative, and then a lover is
                 // never chosen.
-                int expandRanChance = int.Parse(DateFile.instance.goodnessDate[heroBadGood][24]) + age_cor - (tree_of_life * 20);
+                int expandRanChance = int.Parse(DateFile.instance.goodnessDate[actorGoodness][24]) + age_cor - (tree_of_life * 20);
                 fitRanChance -= tree_of_life * 15;
                 if (Preg_Fit.Count != 0 && UnityEngine.Random.Range(0, 100) < fitRanChance)
                 {
@@ -141,15 +141,15 @@ namespace GayMax
                     });
                     return;
                 }
-                int heroSex = int.Parse(DateFile.instance.GetActorDate(actorId, 14, false));
+                int actorSex = int.Parse(DateFile.instance.GetActorDate(actorId, 14, false));
                 // When exactly one side is flagged, the sex of the acting actor decides which
                 // argument order BondByLove gets.
-                if (actor_is_bi && heroSex == 1 || test_is_bi && heroSex == 2)
+                if (actor_is_bi && actorSex == 1 || test_is_bi && actorSex == 2)
                 {
                     StarFall.BondByLove(theChosenOne, actorId, 1, 1, partId, placeId);
                     return;
                 }
-                if (actor_is_bi && heroSex == 2 || test_is_bi && heroSex == 1)
+                if (actor_is_bi && actorSex == 2 || test_is_bi && actorSex == 1)
                 {
                     StarFall.BondByLove(actorId, theChosenOne, 1, 1, partId, placeId);
                     return;
@@ -209,21 +209,21 @@ namespace GayMax
                 int IsMarry = DateFile.instance.eventId[eventIndex][2] % 2;
                 int DontMarry = 1;
                 int mian = DateFile.instance.eventId[eventIndex][3];
-                int newbaby = taiwu;
+                int partner = taiwu;
                 // When the hero has backup pregnancy data, the partner in babyInfo[1] takes the
                 // event's actor slots, as long as the sexes match.
                 if(mian == taiwu && SevenNineHospital.BabyBackup.TryGetValue(mian, out List<int> babyInfo))
                 {
                     DontMarry = 3;
-                    newbaby = babyInfo[1];
-                    if (DateFile.instance.GetActorDate(mian, 14, false) == DateFile.instance.GetActorDate(newbaby, 14, false))
+                    partner = babyInfo[1];
+                    if (DateFile.instance.GetActorDate(mian, 14, false) == DateFile.instance.GetActorDate(partner, 14, false))
                     {
-                        DateFile.instance.eventId[eventIndex][1] = newbaby;
-                        DateFile.instance.eventId[eventIndex][3] = newbaby;
+                        DateFile.instance.eventId[eventIndex][1] = partner;
+                        DateFile.instance.eventId[eventIndex][3] = partner;
                     }
 
                 }
-                if (DateFile.instance.GetActorDate(mian, 14, false) == DateFile.instance.GetActorDate(newbaby, 14, false))
+                if (DateFile.instance.GetActorDate(mian, 14, false) == DateFile.instance.GetActorDate(partner, 14, false))
                 {
                     DateFile.instance.eventId[eventIndex][2] = 801000300 + IsMarry + DontMarry;
                 }
