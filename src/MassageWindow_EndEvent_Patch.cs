@@ -51,7 +51,6 @@ namespace GayMax
         private static void EndEvent_8010()
         {
             int MianActorId = MassageWindow.instance.mianEventDate[1],
-                taiwu = DateFile.instance.MianActorID(),
                 TSwitch = MassageWindow.instance.eventValue[1];
             // The value is recorded only when the actor has pregnancy data 901; otherwise nothing
             // happens.
@@ -98,15 +97,15 @@ namespace GayMax
             }
             else
             {
-                System.Collections.Generic.List<int> Lovers = new System.Collections.Generic.List<int>(), maybeMariage = new System.Collections.Generic.List<int>(), maybeLover = new System.Collections.Generic.List<int>();
+                System.Collections.Generic.List<int> Lovers = new System.Collections.Generic.List<int>(), children = new System.Collections.Generic.List<int>(), spouses = new System.Collections.Generic.List<int>();
                 Lovers.AddRange(LifeLine.Lover(taiwu, false));
-                // The letter is about the hero: the choice depends on the possible-marriage list,
-                // the possible-lover list and how many lovers the hero has.
-                maybeMariage.AddRange(LifeLine.PhantomBlood(taiwu, false));
-                maybeLover.AddRange(LifeLine.Wife(taiwu, true));
-                if (maybeMariage.Count != 0)
+                // The letter is about the hero: the choice depends on the hero's children, spouses
+                // (the dead counted) and how many lovers the hero has.
+                children.AddRange(LifeLine.PhantomBlood(taiwu, false));
+                spouses.AddRange(LifeLine.Wife(taiwu, true));
+                if (children.Count != 0)
                 {
-                    if(maybeLover.Count != 0 && Lovers.Count == 0)
+                    if(spouses.Count != 0 && Lovers.Count == 0)
                     {
                         NumberinRandomManEvent = -4;
                     }
@@ -144,7 +143,6 @@ namespace GayMax
 
         private static void EndEvent_8012_TheBizarreColourChangingOfSixStreetCityWine()
         {
-            int mian = MassageWindow.instance.mianEventDate[1];
             int SubOutcome = MassageWindow.instance.eventValue[1];
             int newNum = 801000100;
             // There is a 1-in-10 chance of 801000104 whatever SubOutcome is. SubOutcome values not
@@ -167,13 +165,13 @@ namespace GayMax
             int EventOutcome = MassageWindow.instance.eventValue[1];
             int sweetheart = MassageWindow.instance.mianEventDate[3];
             int taiwu = DateFile.instance.MianActorID();
-            int mian = MassageWindow.instance.mianEventDate[4];
-            int parnter = EventOutcome == 1 ? sweetheart : taiwu;
+            int baby = MassageWindow.instance.mianEventDate[4];
+            int parent = EventOutcome == 1 ? sweetheart : taiwu;
             // Fields 5 and 29 are removed first, so MakeActorName rebuilds the name from the
             // chosen parent's values.
-            DateFile.instance.actorsDate[mian].Remove(5);
-            DateFile.instance.actorsDate[mian].Remove(29);
-            DateFile.instance.MakeActorName(MassageWindow.instance.mianEventDate[4], Int32.Parse(DateFile.instance.GetActorDate(parnter, 29, false)), DateFile.instance.GetActorDate(parnter, 5, true), true);
+            DateFile.instance.actorsDate[baby].Remove(5);
+            DateFile.instance.actorsDate[baby].Remove(29);
+            DateFile.instance.MakeActorName(baby, Int32.Parse(DateFile.instance.GetActorDate(parent, 29, false)), DateFile.instance.GetActorDate(parent, 5, true), true);
 
         }
     }
