@@ -97,8 +97,6 @@ namespace GayMax
                         DateFile.instance.actorLife[babyId][602][0] = mian_mother > 0 ? mian_mother : momLord;
                         if (!heroNow) continue;
                         bool isMainBondLover = StarFall.PureLove(fatherId, motherId);
-                        StarFall.FirstTouch(fatherId, motherId);
-                        // FirstTouch is called twice; only the second result is used.
                         int parnterTouchHero = StarFall.FirstTouch(fatherId, motherId);
                         if (isMainBondLover && parnterTouchHero < 5)
                         {
@@ -172,12 +170,12 @@ namespace GayMax
                 if (DateFile.instance.actorsDate.TryGetValue(10001, out var hero)) hero[21] = "1";
                 if (DateFile.instance.actorsDate.TryGetValue(10003, out var wife))
                 {
-                    wife[21] = "1"; int fatherId = DateFile.instance.newActorGender;
-                    wife[14] = fatherId.ToString();
+                    wife[21] = "1"; int gender = DateFile.instance.newActorGender;
+                    wife[14] = gender.ToString();
                     Main.Logger.Log("性别写入");
                     // The type is an even number from 0..26 plus the gender value, so it has the
                     // parity matching the chosen sex.
-                    wife[997] = (UnityEngine.Random.RandomRange(0, 14) * 2 + fatherId).ToString();
+                    wife[997] = (UnityEngine.Random.RandomRange(0, 14) * 2 + gender).ToString();
                     Main.Logger.Log("997写入……");
                 }
 
