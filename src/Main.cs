@@ -105,7 +105,7 @@ namespace GayMax
             DateFile instance = DateFile.instance;//全局变量
             // True when no save is loaded or the main actor has no data. The actor buttons are
             // drawn only when it is false, because they index actorsDate directly.
-            bool flag = instance == null || instance.actorsDate == null || !instance.actorsDate.ContainsKey(instance.mianActorId);
+            bool noSave = instance == null || instance.actorsDate == null || !instance.actorsDate.ContainsKey(instance.mianActorId);
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.Label("基/姬友传说篇", new GUILayoutOption[0]);
 			GUILayout.EndHorizontal();
@@ -146,7 +146,7 @@ namespace GayMax
             GUILayout.Label("恋爱最终章·继章（升级中…）", new GUILayoutOption[0]);
             GUILayout.EndHorizontal();
             GUILayout.BeginVertical(new GUILayoutOption[0]);
-            if (flag)
+            if (noSave)
             {
                 GUILayout.Label("存档未载入!", new GUILayoutOption[0]);
             }
@@ -235,8 +235,8 @@ namespace GayMax
                     }
                     else
                     {
-                        string actorName2 = DateFile.instance.GetActorName(num2, true, false);
-                        Main.Logger.Log("[" + actorName2 + "]已经死了，[" + actorName2 + "]不想被调教，你考虑过[" + actorName2 + "]吗？");
+                        string actorName = DateFile.instance.GetActorName(num2, true, false);
+                        Main.Logger.Log("[" + actorName + "]已经死了，[" + actorName + "]不想被调教，你考虑过[" + actorName + "]吗？");
                         Main.Logger.Log("不！你只考虑你自己");
                     }
                     if (instance.GetActorDate(num2, 21, false) == "1")
