@@ -5,7 +5,7 @@ using static GayMax.Tests.Mod;
 
 namespace GayMax.Tests
 {
-    /// <summary>Jobs 8 and 10 to 13: the game's patched methods, called as the game calls them.</summary>
+    /// <summary>The game's patched methods, called as the game calls them.</summary>
     public class PatchTests
     {
         [Fact]

@@ -3,7 +3,7 @@ using static GayMax.Tests.Mod;
 
 namespace GayMax.Tests
 {
-    /// <summary>Job 9: a turn of a same-sex married pair, 10001 the hero and 10003 the spouse.</summary>
+    /// <summary>A turn of a same-sex married pair, 10001 the hero and 10003 the spouse.</summary>
     public class TurnTests
     {
         [Fact]
